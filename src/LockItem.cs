@@ -1,0 +1,186 @@
+using UnityEngine;
+
+/// <summary>
+/// Shop or unlock gate whose unlocked state is persisted in PlayerPrefs under
+/// lockitem_&lt;itemIndex&gt;.
+/// </summary>
+public class LockItem : MonoBehaviour
+{
+
+    public bool useGlobalLock = true;
+    public GameObject localLockUI;
+    public bool lockOnStart;
+    public TypeOfLock typeLock;
+    public bool available;
+    public RewardedVideoController RVC;
+    public int itemIndex;
+    [HideInInspector]
+    public bool isInitialized;
+    public UILabel priceLabel;
+    public int price = 100;
+    [Header("UI")]
+    public UI2DSprite iconTypeLock;
+    public Sprite iconType_Simple;
+    public Sprite iconType_Lock;
+
+    [Header("Name")]
+    public string categoryName;
+
+    public Pet.AnalitycsEvent analitycsEvent;
+
+    public delegate void LockItemUnlock();
+    public static event LockItemUnlock OnLockItemUnlock;
+
+    void OnEnable()
+    {
+        // Runs on every enable; the first call only marks the item initialized, so lock state is
+        // applied from the second call onward.
+        InitLockItem();
+        if (useGlobalLock)
+        {
+            // With the global lock, every rewarded video refreshes the lock state.
+            AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(InitLockItem);
+        }
+    }
+
+    void OnDisable()
+    {
+        RVC.CloseLockUI(typeLock);
+        RVC.ClearLockItem();
+        if (useGlobalLock)
+        {
+            AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(InitLockItem);
+        }
+    }
+
+    public virtual void InitLockItem()
+    {
+        RVC = RewardedVideoController.Instance;
+        // Any stored value other than 1 counts as locked.
+        available = PlayerPrefs.GetInt("lockitem_" + itemIndex, 0) == 1 ? true : false;
+        CreateAnalitycsEvent();
+        if (isInitialized)
+        {
+            if (useGlobalLock)
+            {
+                RVC.SetLockItem(this);
+            }
+            if (lockOnStart && !available)
+            {
+                Lock();
+            }
+            else
+            {
+                Unlock();
+            }
+        }
+        else
+            isInitialized = true;
+        if(typeLock == TypeOfLock.Simple)
+        {
+            priceLabel.transform.parent.gameObject.SetActive(false);
+        }
+        else
+        {
+            priceLabel.transform.parent.gameObject.SetActive(true);
+            priceLabel.text = price + string.Empty;
+        }
+        if (iconTypeLock != null)
+        {
+            iconTypeLock.sprite2D = typeLock == TypeOfLock.Simple ? iconType_Simple : iconType_Lock;
+        }
+    }
+
+    private void CreateAnalitycsEvent()
+    {
+        string type = Pet.AnalitycsEventType.SlimeBuy.ToString();
+
+        var param1 = new Firebase.Analytics.Parameter("SlimeShopType", typeLock.ToString());
+        Firebase.Analytics.Parameter param2;
+        var param3 = new Firebase.Analytics.Parameter("SlimeIndex", itemIndex);
+        var param4 = new Firebase.Analytics.Parameter("SlimePrice", price);
+
+        analitycsEvent = new Pet.AnalitycsEvent(type);
+        analitycsEvent.AddParameter(param1);
+        // The category parameter is added only when RVC is set. On the first call RVC is assigned
+        // just before this, so it is usually present.
+        if (RVC != null)
+        {
+            param2 = new Firebase.Analytics.Parameter("SlimeCategory", categoryName);
+            analitycsEvent.AddParameter(param2);
+        }
+        analitycsEvent.AddParameter(param3);
+        analitycsEvent.AddParameter(param4);
+    }
+
+    private void UpdateLockUI(bool flag)
+    {
+        if (useGlobalLock)
+        {
+            if (RVC != null)
+            {
+                RVC.UpdateLockUI(typeLock, flag);
+            }
+        }
+        else
+        {
+            if (localLockUI != null)
+            {
+                // The local lock UI is shown while the item is unavailable.
+                localLockUI.SetActive(!flag);
+            }
+            else
+            {
+                Debug.LogWarning("Item's local LockUI not found!");
+            }
+        }
+    }
+
+    public virtual void ShowLockDialog()
+    {
+        if (RVC != null)
+        {
+            RVC.SetLockItem(this);
+            if (typeLock == TypeOfLock.Simple)
+            {
+                RVC.ShowSimpleLockDialog();
+            }
+            else if (typeLock == TypeOfLock.Shop)
+            {
+                RVC.ShowShopLockDialog();
+            }
+        }
+    }
+
+    public void Unlock()
+    {
+        available = true;
+        PlayerPrefs.SetInt("lockitem_" + itemIndex, 1);
+        UpdateLockUI(available);
+
+        // Removes a handler that a video unlock flow may have added, so later videos do not unlock
+        // it again.
+        AdMob.OnRewardedVideoShown -= Unlock;
+
+        if (OnLockItemUnlock != null)
+        {
+            OnLockItemUnlock();
+        }
+    }
+
+    public void Lock()
+    {
+        available = false;
+        PlayerPrefs.SetInt("lockitem_" + itemIndex, 0);
+        UpdateLockUI(available);
+    }
+    public virtual void Buy()
+    {
+        // Currency is deducted before Unlock, and only when CanBuy passes.
+        if (RVC.CanBuy(price))
+        {
+            RVC.AddCurrency(-price);
+            Unlock();
+        }
+    }
+}
