@@ -1,0 +1,4 @@
+public enum MakeMode {
+    M0_JustSlime,
+    M1_HelixBall
+}

@@ -1,0 +1,9 @@
+namespace Pet {
+    public enum AnalitycsEventType {
+        HelixGame,
+        OsuGame,
+        RouletteFree,
+        RouletteVideo,
+        SlimeBuy
+    }
+}

@@ -1,0 +1,5 @@
+public enum PositionInfo {
+    First,
+    Center,
+    Last
+}
