@@ -363,12 +363,9 @@ public static class Jobs {
 
     public static void Webcam() {
         foreach (bool permission in new[] { true, false }) {
-            Scene.Begin();
+            var handler = Scenes.Webcam();
+            var texture = handler.GetComponent<UITexture>();
             Host.cameraPermission = permission;
-            var texture = Scene.Add<UITexture>("WebCam", null, false);
-            texture.material = Scene.Mat("WebCamMaterial");
-            var handler = texture.gameObject.AddComponent<WebCamHandler>();
-            texture.gameObject.SetActive(true);
             Scene.Load();
             Action<string> show = what => {
                 var cam = texture.mainTexture as WebCamTexture;

@@ -340,4 +340,14 @@ public static class Scenes {
             return item;
         }).ToArray();
     }
+
+    /// <summary>The webcam view: a UITexture with its material and the WebCamHandler.</summary>
+    public static WebCamHandler Webcam() {
+        Scene.Begin();
+        var texture = Scene.Add<UITexture>("WebCam", null, false);
+        texture.material = Scene.Mat("WebCamMaterial");
+        var handler = texture.gameObject.AddComponent<WebCamHandler>();
+        texture.gameObject.SetActive(true);
+        return handler;
+    }
 }
