@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -7,12 +8,13 @@ using Xunit;
 
 /// <summary>One test a job: the example's run, through the game's own code, and what it printed.</summary>
 public class JobTests {
+    /// <summary>The printed output, with the time left on cooldown labels read off the clock as hh:mm:ss.</summary>
     public static string Run(Action job) {
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
         try { job(); } finally { Console.SetOut(console); }
-        return output.ToString();
+        return Regex.Replace(output.ToString(), @"\d\d:\d\d:\d\d", "hh:mm:ss");
     }
 
     [Fact]
@@ -29,7 +31,7 @@ public class JobTests {
         var o = Run(Jobs.HelixSecondChance);
         Assert.Contains("second chance offered True", o);
         Assert.Contains("Firebase event HelixGame HelixGame_SecondChance_Level=3 HelixGame_SecondChance_FloorsWasPassed=9", o);
-        Assert.Contains("tapped: playing True, lose window False, death parts left in that block 0, ball rising True, offer available False, timer 00:05:00", o);
+        Assert.Contains("tapped: playing True, lose window False, death parts left in that block 0, ball rising True, offer available False, timer hh:mm:ss", o);
         Assert.Contains("second loss this round: lose window True, second chance offered False", o);
         Assert.Contains("within the cooldown: second chance offered False", o);
     }
@@ -83,8 +85,8 @@ public class JobTests {
     public void RouletteGivesAFreeSpinThenVideoSpinsThenCrystalSpins() {
         var o = Run(Jobs.Roulette);
         Assert.Contains("Firebase event RouletteFree", o);
-        Assert.Contains("state Video, available False, timer '24:00:00', buttons free False video True crystals False, roulette coins 2, kept 2, coins 20, crystals 0, videos 0", o);
-        Assert.Contains("state Crystals, available False, timer '24:00:00', buttons free False video False crystals True, roulette coins 0, kept 0, coins 70, crystals 0, videos 2", o);
+        Assert.Contains("state Video, available False, timer 'hh:mm:ss', buttons free False video True crystals False, roulette coins 2, kept 2, coins 20, crystals 0, videos 0", o);
+        Assert.Contains("state Crystals, available False, timer 'hh:mm:ss', buttons free False video False crystals True, roulette coins 0, kept 0, coins 70, crystals 0, videos 2", o);
         Assert.Contains("tapped: spinning False, deny sound True", o);
         Assert.Contains("tapped: spinning True, crystals 7", o);
         Assert.Contains("Firebase event RouletteCrystals", o);

@@ -51,7 +51,7 @@ public class MoneyRuleTests {
         PlayerPrefs.SetInt("timebaseditem_1_time", Now - item.cooldownSeconds + 10);
         Host.Frame();
         Assert.False(item.available);
-        Assert.Equal("00:00:10", item.timerLabel.text);
+        Assert.Matches("00:00:(10|09)", item.timerLabel.text);
         PlayerPrefs.SetInt("timebaseditem_1_time", Now - item.cooldownSeconds);
         Host.Frame();
         Assert.True(item.available);

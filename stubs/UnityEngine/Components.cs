@@ -47,7 +47,6 @@ namespace UnityEngine {
     }
 
     public class Renderer : Component {
-        public bool enabled = true;
         public Material[] sharedMaterials = new Material[1];
         bool instanced;
         public Material sharedMaterial { get => sharedMaterials[0]; set => sharedMaterials = new[] { value }; }
@@ -68,9 +67,8 @@ namespace UnityEngine {
     /// <summary>A non-kinematic body falls under gravity and moves by its velocity in the host's frame.</summary>
     public class Rigidbody : Component {
         public bool isKinematic;
-        public float mass = 1f;
         public Vector3 velocity, angularVelocity;
-        public void AddRelativeForce(Vector3 force) => velocity += transform.rotation * force * (0.02f / mass);
+        public void AddRelativeForce(Vector3 force) => velocity += transform.rotation * force * 0.02f;
         public void AddRelativeTorque(Vector3 torque) => angularVelocity += transform.rotation * torque * 0.02f;
     }
 
@@ -123,7 +121,6 @@ namespace UnityEngine {
 
     public struct WebCamDevice {
         public string name { get; set; }
-        public bool isFrontFacing { get; set; }
     }
 
     public class WebCamTexture : Texture {

@@ -137,7 +137,7 @@ namespace UnityEngine {
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); destroys.Clear(); routines.Clear(); assets.Clear();
             physics = null; cameraPermission = true;
-            cameras = new[] { new WebCamDevice { name = "Back Camera" }, new WebCamDevice { name = "Front Camera", isFrontFacing = true } };
+            cameras = new[] { new WebCamDevice { name = "Back Camera" }, new WebCamDevice { name = "Front Camera" } };
             Time.time = Time.deltaTime = 0; frame = 0;
             if (!keepPlayerPrefs) PlayerPrefs.DeleteAll();
             Input.touches = new Touch[0]; Input.mousePosition = Vector3.zero;
