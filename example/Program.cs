@@ -71,7 +71,7 @@ public static class Jobs {
         Say($"second loss this round: lose window {Lost(h)}, second chance offered {h.secondChanceWindow.activeSelf}");
         h.BtnReset();
         TowerHost.Play(late, () => Lost(h) || Won(h));
-        Say($"next round, lost after {h.blocksWasPassed} blocks within the cooldown: second chance offered {h.secondChanceWindow.activeSelf}, timer {tbi.timerLabel.text}");
+        Say($"next round, lost after {h.blocksWasPassed} blocks within the cooldown: lose window {Lost(h)}, second chance offered {h.secondChanceWindow.activeSelf}, timer {tbi.timerLabel.text}");
     }
 
     public static void HelixBall() {

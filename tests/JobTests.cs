@@ -33,7 +33,7 @@ public class JobTests {
         Assert.Contains("Firebase event HelixGame HelixGame_SecondChance_Level=3 HelixGame_SecondChance_FloorsWasPassed=9", o);
         Assert.Contains("tapped: playing True, lose window False, death parts left in that block 0, ball rising True, offer available False, timer hh:mm:ss", o);
         Assert.Contains("second loss this round: lose window True, second chance offered False", o);
-        Assert.Contains("within the cooldown: second chance offered False", o);
+        Assert.Contains("within the cooldown: lose window True, second chance offered False", o);
     }
 
     [Fact]
