@@ -16,7 +16,6 @@ namespace UnityEngine {
         public float magnitude => MathF.Sqrt(sqrMagnitude);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -108,16 +107,16 @@ namespace UnityEngine {
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 
-    public enum SystemLanguage { English, Russian, Unknown }
+    public enum SystemLanguage { English, Russian }
     public enum UserAuthorization { WebCam, Microphone }
 
     public static class Application {
-        /// <summary>From the machine's locale (LC_ALL, else LANG): ru_RU.UTF-8 gives Russian.</summary>
+        /// <summary>From the machine's locale (LC_ALL, else LANG): ru_RU.UTF-8 gives Russian, any other English.</summary>
         public static SystemLanguage systemLanguage {
             get {
                 var lang = Environment.GetEnvironmentVariable("LC_ALL");
                 if (string.IsNullOrEmpty(lang)) lang = Environment.GetEnvironmentVariable("LANG") ?? "";
-                return lang.StartsWith("ru") ? SystemLanguage.Russian : lang.StartsWith("en") || lang == "" || lang.StartsWith("C") ? SystemLanguage.English : SystemLanguage.Unknown;
+                return lang.StartsWith("ru") ? SystemLanguage.Russian : SystemLanguage.English;
             }
         }
         public static void RequestUserAuthorization(UserAuthorization mode) { }
