@@ -314,6 +314,8 @@ public static class Jobs {
         player.PlayLoopSound(clips["Music"]);
         player.PlayLoopSound(clips["Rain"], 0, "rain");
         Say($"loops: {main()}, children {children()}");
+        player.PlayLoopSound(clips["Rain"]);
+        Say($"Rain on the playing main loop: {main()}");
         player.SetLoopVolume(0.5f);
         player.SetLoopPitch(1.2f);
         player.MuteSounds(true);

@@ -45,8 +45,8 @@ public static class Scene {
     public static AudioSource Sound(string name, Transform parent = null) { var s = Add<AudioSource>(name, parent); s.clip = Clip(name); return s; }
     public static T Renderer<T>(string name, Material material, Transform parent = null) where T : Renderer, new() { var r = Add<T>(name, parent); r.sharedMaterial = material; return r; }
 
-    /// <summary>The services every game scene holds: ads, analytics, texts, coins and crystals.</summary>
-    public static void Services() {
+    /// <summary>The services every game scene holds: ads, analytics, texts, coins with their sound, and crystals.</summary>
+    public static SwimmingObjectsController Services() {
         Add<Camera>("Main Camera");
         Add<AdMob>("AdMob");
         Add<Analytics>("Analytics");
@@ -56,23 +56,22 @@ public static class Scene {
         Add<CustomCurrencyController>("CustomCurrencyController");
         var rvc = Add<RewardedVideoController>("RewardedVideoController");
         var t = rvc.transform;
-        rvc.coinsLabel = Add<UILabel>("CoinsLabel", t);
-        rvc.coinSound = Sound("CoinSound", t);
         rvc.denySound = Sound("DenySound", t);
         rvc.rewardDialog = GO("RewardDialog", t, false);
         rvc.simpleLockUI = GO("SimpleLockUI", t, false);
         rvc.shopLockUI = GO("ShopLockUI", t, false);
         rvc.simpleLockDialog = GO("SimpleLockDialog", t, false);
         rvc.shopLockDialog = GO("ShopLockDialog", t, false);
+        var swimming = Add<SwimmingObjectsController>("SwimmingObjectsController");
+        swimming.coinSound = Sound("CoinSound", swimming.transform);
+        return swimming;
     }
 
     /// <summary>The main slime game with its selection, maker, settings and swimming items.</summary>
     public static MeshDeformer MainGame() {
-        Services();
-        var swimming = Add<SwimmingObjectsController>("SwimmingObjectsController");
+        var swimming = Services();
         swimming.parent2dItems = GO("Items2D", swimming.transform).transform;
         swimming.parent3dItems = GO("Items3D", swimming.transform).transform;
-        swimming.coinSound = Sound("SwimmingCoinSound", swimming.transform);
         swimming.randomColors = new[] { new Color(1, 0, 0), new Color(0, 1, 0), new Color(0, 0, 1) };
         swimming.sprites2D = new[] { Spr("Star"), Spr("Heart"), Spr("Fish") };
         swimming.prefab2D = Prefab("Item2D");
@@ -162,28 +161,33 @@ public static class Scene {
             new TypePartProperties { material = Mat("Part") },
             new TypePartProperties { material = Mat("Death", 1, 0, 0), isDeath = true },
         };
-        var block = Prefab("Block");
-        var helixBlock = block.AddComponent<HelixBlock>();
-        for (int i = 0; i < 6; i++) {
-            var part = Add<HelixPart>("Part" + i, block.transform);
-            part.transform.localRotation = Quaternion.Euler(0, i * 45, 0);
-            part.rb = part.gameObject.AddComponent<Rigidbody>();
-            part.rb.isKinematic = true;
-            part.mc = part.gameObject.AddComponent<MeshCollider>();
-            part.mr = part.gameObject.AddComponent<MeshRenderer>();
-            part.mr.sharedMaterial = generator.typePart_Properties[1].material;
-            part.tweenRot = part.gameObject.AddComponent<TweenRotation>();
-            part.tweenRot.enabled = false;
-            part.rotateAngle = 30;
-            part.destroyAlpha = 0.3f;
-            part.vecForceMin = new Vector3(-100, 100, 100);
-            part.vecForceMax = new Vector3(100, 300, 300);
-            part.pointForCrystal = GO("PointForCrystal", part.transform).transform;
-            part.pointForCrystal.localPosition = new Vector3(0, 0.3f, 1.5f);
-            part.parentBlock = helixBlock;
-            helixBlock.partsInBlock.Add(part);
+        // The block has a gap of two parts; the last block has none.
+        GameObject Block(string name, int parts) {
+            var block = Prefab(name);
+            var helixBlock = block.AddComponent<HelixBlock>();
+            for (int i = 0; i < parts; i++) {
+                var part = Add<HelixPart>("Part" + i, block.transform);
+                part.transform.localRotation = Quaternion.Euler(0, i * 45, 0);
+                part.rb = part.gameObject.AddComponent<Rigidbody>();
+                part.rb.isKinematic = true;
+                part.mc = part.gameObject.AddComponent<MeshCollider>();
+                part.mr = part.gameObject.AddComponent<MeshRenderer>();
+                part.mr.sharedMaterial = generator.typePart_Properties[1].material;
+                part.tweenRot = part.gameObject.AddComponent<TweenRotation>();
+                part.tweenRot.enabled = false;
+                part.rotateAngle = 30;
+                part.destroyAlpha = 0.3f;
+                part.vecForceMin = new Vector3(-100, 100, 100);
+                part.vecForceMax = new Vector3(100, 300, 300);
+                part.pointForCrystal = GO("PointForCrystal", part.transform).transform;
+                part.pointForCrystal.localPosition = new Vector3(0, 0.3f, 1.5f);
+                part.parentBlock = helixBlock;
+                helixBlock.partsInBlock.Add(part);
+            }
+            return block;
         }
-        generator.blockPrefab = block;
+        generator.blockPrefab = Block("Block", 6);
+        generator.lastBlockPrefab = Block("LastBlock", 8);
 
         var colors = Add<ColorsSettings>("ColorsSettings");
         colors.colorSettings = new[] {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the highest level reached for each achievement in PlayerPrefs.
+/// Keeps a count for each achievement in PlayerPrefs: SetLevel raises it to the level reached,
+/// AddLevel adds to it.
 /// </summary>
 public class AchieveManager : MonoBehaviour {
 

@@ -1,13 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds tower blocks from the block prefab. Each part gets a type drawn by the given weights.
+/// Builds tower blocks from the block prefab, the last one from a prefab without a gap. Each part gets a
+/// type drawn by the given weights.
 /// </summary>
 public class BlockGenerator : MonoBehaviour {
 
     public static BlockGenerator Instance;
 
     public GameObject blockPrefab;
+    public GameObject lastBlockPrefab;
     public TypePartProperties[] typePart_Properties;
 
     private void Awake() {
@@ -15,7 +17,7 @@ public class BlockGenerator : MonoBehaviour {
     }
 
     public GameObject GenerateBlock(float[] chance, PositionInfo _posInfo) {
-        var go = Instantiate(blockPrefab);
+        var go = Instantiate(_posInfo == PositionInfo.Last ? lastBlockPrefab : blockPrefab);
         // Each block is turned at random, so its gaps do not line up with the ones above.
         go.transform.localRotation = Quaternion.Euler(0, Random.Range(0f, 360f), 0);
         var block = go.GetComponent<HelixBlock>();

@@ -63,6 +63,8 @@ public class CustomTimeBasedItem : TimeBasedItem
     public override void UpdateEffect()
     {
         rouletteVideoShown = PlayerPrefs.GetInt("timebaseditem_" + itemIndex + "_video_shown", rouletteScript.maxCoins);
+        // The wheel holds the stored count, also after a restart.
+        rouletteScript.coins = rouletteVideoShown;
         if (available)
         {
             state = RouletteState.Free;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the windows of the loaded scene that the rewarded video controller checks.
+/// Holds the rewarded video windows of the loaded scene, which HelixHelper hands on to it.
 /// </summary>
 public class RVC_Checker : MonoBehaviour {
 

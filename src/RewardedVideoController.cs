@@ -9,8 +9,6 @@ public class RewardedVideoController : MonoBehaviour {
 
     public static RewardedVideoController Instance;
 
-    public UILabel coinsLabel;
-    public AudioSource coinSound;
     public AudioSource denySound;
 
     [Header("Reward")]
@@ -31,14 +29,12 @@ public class RewardedVideoController : MonoBehaviour {
 
     private void Awake() {
         Instance = this;
-        coinsLabel.text = coins + "";
     }
 
     public void AddCurrency(int _value, bool _withSound = false) {
         PlayerPrefs.SetInt("Coins", coins + _value);
-        coinsLabel.text = coins + "";
         if (_withSound) {
-            coinSound.Play();
+            SwimmingObjectsController.Instance.coinSound.Play();
         }
     }
 

@@ -32,7 +32,7 @@ public class SlimeMaker : MonoBehaviour {
     }
 
     /// <summary>
-    /// Opens the maker in a mode and lists the saved slimes under its userSlimesParent.
+    /// Sets the make mode and lists the saved slimes anew under that mode's userSlimesParent.
     /// </summary>
     public void SetMakeMode(MakeMode _mode) {
         currentMakeMode = _mode;

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// An item that swims inside the slime; disabled where it only decorates the tower ball.
+/// Marks an item that swims inside the slime; it has no behaviour of its own, and the tower ball's
+/// items have it disabled.
 /// </summary>
 public class SwimmingObject : MonoBehaviour {
 }

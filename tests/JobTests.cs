@@ -96,7 +96,7 @@ public class JobTests {
     [Fact]
     public void LockedItemsAreBoughtOrUnlockedByAVideo() {
         var o = Run(Jobs.Lock);
-        Assert.Contains("ShopItem: available False, lockitem_1 0, price label '100' shown True, lock UI simple False shop True, coins 50", o);
+        Assert.Contains("yes with 50 coins: deny sound True\n> ShopItem: available False, lockitem_1 0, price label '100' shown True, lock UI simple False shop True, coins 50", o);
         Assert.Contains("yes with 150 coins:\n> ShopItem: available True, lockitem_1 1, price label '100' shown True, lock UI simple False shop False, coins 50", o);
         Assert.Contains("disabled and enabled:\n> ShopItem: available True, lockitem_1 1", o);
         Assert.Contains("SimpleItem: available False, lockitem_2 0, price label '' shown False, lock UI simple True", o);
@@ -134,6 +134,7 @@ public class JobTests {
         Assert.Contains("PlaySound Click: children OneShot, Loop, OneShotObject_Click", o);
         Assert.Contains("after the clip's 0.5 s: children OneShot, Loop\n", o);
         Assert.Contains("loops: main loop Music playing True loop True, children OneShot, Loop, LoopSoundObject_rain", o);
+        Assert.Contains("Rain on the playing main loop: main loop Music playing True", o);
         Assert.Contains("main volume 0.5 pitch 1.2 mute True, rain volume 0.5 mute False", o);
         Assert.Contains("delayed loop of 1 s, after 0.5 s: main loop none playing False", o);
         Assert.Contains("after 1.1 s: main loop Music playing True", o);

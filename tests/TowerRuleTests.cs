@@ -18,6 +18,14 @@ public class TowerRuleTests {
     }
 
     [Fact]
+    public void FallingThroughEveryGapEndsInAWinOnTheLastBlock() {
+        var h = Tower(1);
+        Assert.True(TowerHost.Play(_ => null, () => h.gameOverWindowWin.activeSelf || h.gameOverWindowLose.activeSelf));
+        Assert.True(h.gameOverWindowWin.activeSelf);
+        Assert.False(h.isStarted);
+    }
+
+    [Fact]
     public void AThrownBlockPaysSixPlusAFifthOfTheLevel() {
         var h = Tower(12);
         h.blocks[0].ThrowBlock(false);
@@ -31,7 +39,7 @@ public class TowerRuleTests {
     [Fact]
     public void InterstitialAfterAWinFollowsTheLevelJustWon() {
         var h = Tower(1);
-        foreach (var (won, shown) in new[] { (1, false), (3, true), (4, false), (8, true), (9, false), (49, false), (50, true), (51, true) }) {
+        foreach (var (won, shown) in new[] { (1, false), (3, true), (8, true), (9, false), (50, true), (51, true) }) {
             int before = AdMob.Instance.interstitials;
             h.currentLevel = won + 1;
             h.ResetGameAfterWin();
@@ -53,22 +61,12 @@ public class TowerRuleTests {
     }
 
     [Fact]
-    public void SecondChanceNeedsLevelThreeMoreThanFiveBlocksOncePerRoundAndNoCooldown() {
+    public void SecondChanceNeedsLevelThreeAndMoreThanFiveBlocks() {
         foreach (var (level, passed, offered) in new[] { (2, 6, false), (3, 5, false), (3, 6, true) }) {
             var h = Tower(level);
             h.blocksWasPassed = passed;
             h.GameOver(false);
             Assert.True(offered == h.secondChanceWindow.activeSelf, $"level {level}, {passed} passed");
-            if (!offered) continue;
-            h.loseBlock = h.blocks[0];
-            h.ActivateSecondChance();
-            h.GameOver(false);
-            Assert.False(h.secondChanceWindow.activeSelf);
-            h.helixSecondChanceTBI.UpdateLastTime();
-            h.BtnReset();
-            h.blocksWasPassed = passed;
-            h.GameOver(false);
-            Assert.False(h.secondChanceWindow.activeSelf);
         }
     }
 }

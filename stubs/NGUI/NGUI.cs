@@ -8,7 +8,7 @@ public class UIWidget : MonoBehaviour {
 }
 
 public class UIBasicSprite : UIWidget {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Flip { Nothing, Horizontally }
     public Flip flip;
     public float fillAmount = 1f;
 }

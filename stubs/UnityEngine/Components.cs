@@ -112,7 +112,7 @@ namespace UnityEngine {
         public void SetTrigger(string name) => Debug.Log($"Animator {this.name}: trigger {name}");
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Depth = 3 }
 
     public class Camera : Behaviour {
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;

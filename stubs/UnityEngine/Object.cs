@@ -19,7 +19,6 @@ namespace UnityEngine {
         public static implicit operator bool(Object o) => !Dead(o);
         public override bool Equals(object o) => o is Object b ? this == b : o == null && Dead(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
         public static void Destroy(Object obj, float t = 0f) { if (!Dead(obj)) Host.destroys.Add((obj, Time.time + t)); }
         public static T Instantiate<T>(T original, Transform parent = null) where T : Object => Host.Clone(original, parent);
         public static T[] FindObjectsOfType<T>() => Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
@@ -54,7 +53,6 @@ namespace UnityEngine {
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 

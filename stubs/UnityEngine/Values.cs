@@ -17,7 +17,6 @@ namespace UnityEngine {
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         internal static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0f, 1f);
@@ -58,7 +57,7 @@ namespace UnityEngine {
     }
 
     [Serializable]
-    public struct Color32 { public byte r, g, b, a; }
+    public struct Color32 { }
 
     [Serializable]
     public struct Rect {
@@ -71,7 +70,6 @@ namespace UnityEngine {
         public static int Min(int a, int b) => Math.Min(a, b);
         public static float Min(float a, float b) => Math.Min(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
         public static float DeltaAngle(float current, float target) { float d = ((target - current) % 360f + 540f) % 360f - 180f; return d; }
@@ -108,7 +106,7 @@ namespace UnityEngine {
     }
 
     public enum SystemLanguage { English, Russian }
-    public enum UserAuthorization { WebCam, Microphone }
+    public enum UserAuthorization { WebCam }
 
     public static class Application {
         /// <summary>From the machine's locale (LC_ALL, else LANG): ru_RU.UTF-8 gives Russian, any other English.</summary>
@@ -127,7 +125,7 @@ namespace UnityEngine {
         public static int width = 1080, height = 1920;
     }
 
-    public struct Touch { public int fingerId; }
+    public struct Touch { }
 
     public static class Input {
         public static Touch[] touches = new Touch[0];
