@@ -361,6 +361,7 @@ public static class Jobs {
         ui.SaveNewPhotoByIndex();
         Say($"SaveNewPhotoByIndex: switchable UI shown {ui.swichableUIElements.Any(g => g.activeSelf)}; the frame ends:");
         Host.Frame();
+        Say($"after the read: switchable UI shown {ui.swichableUIElements.All(g => g.activeSelf)}");
     }
 
     public static void Webcam() {
@@ -368,12 +369,14 @@ public static class Jobs {
             var handler = Scenes.Webcam();
             var texture = handler.GetComponent<UITexture>();
             Host.cameraPermission = permission;
+            Host.firstLaunch = true;
             Scene.Load();
+            Host.Frame();
             Action<string> show = what => {
                 var cam = texture.mainTexture as WebCamTexture;
                 Say($"{what}: camera {cam?.deviceName ?? "none"}, playing {cam?.isPlaying ?? false}, on the material {texture.material.mainTexture == cam && cam != null}, flip {texture.flip}");
             };
-            show(permission ? "with permission" : "without permission");
+            show(permission ? "first launch, allowed when asked" : "first launch, denied when asked");
             if (!permission) break;
             handler.SwitchModeCamera();
             show("SwitchModeCamera");

@@ -31,9 +31,9 @@ public static class TowerHost {
         }
     }
 
-    /// <summary>The part of the block under the ball, which sits at angle 180 around the tower.</summary>
+    /// <summary>The part of the block under the ball, which sits at angle 180 around the tower; on the seam of two parts, either.</summary>
     public static HelixPart PartUnderBall(HelixBlock block) =>
-        block.partsInBlock.FirstOrDefault(p => p.mc.enabled && Mathf.Abs(Mathf.DeltaAngle(p.transform.rotation.eulerAngles.y, 180f)) < 22.5f);
+        block.partsInBlock.FirstOrDefault(p => p.mc.enabled && Mathf.Abs(Mathf.DeltaAngle(p.transform.rotation.eulerAngles.y, 180f)) < 23f);
 
     /// <summary>The next block below the ball.</summary>
     public static HelixBlock NextBlock() {

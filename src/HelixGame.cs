@@ -293,12 +293,6 @@ public class HelixGame : MonoBehaviour {
         ColorsSettings.Instance.SetSettings((currentLevel + 2) % ColorsSettings.Instance.colorSettings.Length);
         cylinder.localScale = new Vector3(1, maxBlockInTower * distanceBetweenBlocks * 0.5f, 1);
 
-        // Only up to 10 blocks are built at the start. The rest are built one at a time as blocks
-        // are passed, so the tower never holds more than about 10.
-        for (int i = 0; i < Mathf.Min(maxBlockInTower, 10); i++) {
-            GenerateBlock();
-        }
-
         isWasSecondChanceShowAtThisRound = false;
         secondChanceWindow.SetActive(false);
 
@@ -320,6 +314,12 @@ public class HelixGame : MonoBehaviour {
         // The crystal goes on the block built at index maxBlockInTower minus 2 to 9. If the tower
         // has fewer blocks than this offset, no crystal spawns.
         numberFromTheEnd_BlockWithCrystal = Random.Range(2, 10);
+
+        // Only up to 10 blocks are built at the start. The rest are built one at a time as blocks
+        // are passed, so the tower never holds more than about 10.
+        for (int i = 0; i < Mathf.Min(maxBlockInTower, 10); i++) {
+            GenerateBlock();
+        }
     }
 
     private void GenerateBlock() {

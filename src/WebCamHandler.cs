@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class WebCamHandler : MonoBehaviour {
 
@@ -51,16 +52,16 @@ public class WebCamHandler : MonoBehaviour {
         SwitchOffIfWP8();
     }
 
-    void Start()
+    IEnumerator Start()
     {
         // Request access to device's camera
-        Application.RequestUserAuthorization(UserAuthorization.WebCam);
+        yield return Application.RequestUserAuthorization(UserAuthorization.WebCam);
 
         // If permission was granted : Start rendering
         if (Application.HasUserAuthorization(UserAuthorization.WebCam))
         {
             if (disableOnStart)
-                return;
+                yield break;
             devices = WebCamTexture.devices;
 
             // The last argument is the requested frame rate.
@@ -82,7 +83,7 @@ public class WebCamHandler : MonoBehaviour {
     public void SwitchModeCamera()
     {
         // if does have a front camera
-        if (devices.Length > 1)
+        if (devices?.Length > 1)
         {
             // change devices
             wct.Stop();

@@ -20,7 +20,7 @@ public class JobTests {
     [Fact]
     public void TowerRoundPaysBlocksLosesOnDeathAndWinsOnTheLastBlock() {
         var o = Run(Jobs.Helix);
-        Assert.Contains("3 passed, angle 315, coins 18, bar 0.21", o);
+        Assert.Contains("3 passed, angle 151, coins 18, bar 0.21", o);
         Assert.Contains("lost: lose window True, '21% Completed'", o);
         Assert.Contains("won: win window True, 'Level  1  passed', crystals 1", o);
         Assert.Contains("> level 2 (2 -> 3), tower of 16 blocks, 10 built, 0 passed, angle 0, coins 102, bar 0.00, saved level 2", o);
@@ -152,7 +152,7 @@ public class JobTests {
     [Fact]
     public void ScreenshotHidesTheUIAndReadsTheScreen() {
         var o = Run(Jobs.Screenshot);
-        Assert.Contains("switchable UI shown False; the frame ends:\nTexture2D.ReadPixels: 1080x1920 of the screen read into a 1080x1920 texture", o);
+        Assert.Contains("switchable UI shown False; the frame ends:\nTexture2D.ReadPixels: 1080x1920 of the screen read into a 1080x1920 texture\n> after the read: switchable UI shown True", o);
     }
 
     [Fact]
@@ -172,11 +172,11 @@ public class JobTests {
     [Fact]
     public void WebcamPlaysSwitchesAndStops() {
         var o = Run(Jobs.Webcam);
-        Assert.Contains("with permission: camera Back Camera, playing True, on the material True, flip Nothing", o);
+        Assert.Contains("first launch, allowed when asked: camera Back Camera, playing True, on the material True, flip Nothing", o);
         Assert.Contains("SwitchModeCamera: camera Front Camera, playing True, on the material True, flip Horizontally", o);
         Assert.Contains("disabled: camera Back Camera, playing False", o);
         Assert.Contains("enabled: camera Back Camera, playing True", o);
-        Assert.Contains("without permission: camera none, playing False", o);
+        Assert.Contains("first launch, denied when asked: camera none, playing False", o);
     }
 
     [Fact]
@@ -184,6 +184,7 @@ public class JobTests {
         var handler = Scenes.Webcam();
         Host.cameras = new[] { new WebCamDevice { name = "Only Camera" } };
         Scene.Load();
+        Host.Frame();
         var texture = handler.GetComponent<UITexture>();
         handler.SwitchModeCamera();
         var camera = (WebCamTexture)texture.mainTexture;

@@ -75,6 +75,8 @@ namespace UnityEngine {
 
     public class Coroutine { }
     public class WaitForEndOfFrame { }
+    /// <summary>Done by the next frame: a coroutine that yields it resumes then.</summary>
+    public class AsyncOperation { }
     public class WaitForSeconds {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -121,10 +123,12 @@ namespace UnityEngine {
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<(Object obj, float time)> destroys = new List<(Object, float)>();
         static List<Routine> routines = new List<Routine>();
-        static int frame;
+        internal static int frame, cameraAsked;
         /// <summary>Run after the bodies moved in each frame's physics step: the host sends the collisions there.</summary>
         public static Action physics;
-        public static bool cameraPermission = true;
+        /// <summary>The user's answer for the camera; on a first launch it counts from the frame after the user is asked.</summary>
+        public static bool cameraPermission = true, firstLaunch;
+        internal static bool CameraGranted => cameraPermission && (!firstLaunch || cameraAsked < frame);
         public static WebCamDevice[] cameras;
         public static Dictionary<string, Object> assets = new Dictionary<string, Object>();
         static Host() => Reset();
@@ -134,7 +138,7 @@ namespace UnityEngine {
             foreach (var g in objects.ToArray()) if (g.transform.parent == null && g.activeInHierarchy) Activate(g, false);
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); destroys.Clear(); routines.Clear(); assets.Clear();
-            physics = null; cameraPermission = true;
+            physics = null; cameraPermission = true; firstLaunch = false; cameraAsked = int.MaxValue;
             cameras = new[] { new WebCamDevice { name = "Back Camera" }, new WebCamDevice { name = "Front Camera" } };
             Time.time = Time.deltaTime = 0; frame = 0;
             if (!keepPlayerPrefs) PlayerPrefs.DeleteAll();
@@ -152,7 +156,7 @@ namespace UnityEngine {
             var live = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (var b in live) if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
             foreach (var b in live) if (b.started && Runs(b)) Call(b, "Update");
-            Resume(r => r.wait == null ? r.frame < frame : r.wait is WaitForSeconds && Time.time >= r.until);
+            Resume(r => r.wait == null || r.wait is AsyncOperation ? r.frame < frame : r.wait is WaitForSeconds && Time.time >= r.until);
             Resume(r => r.wait is WaitForEndOfFrame);
             foreach (var d in destroys.ToArray()) if (d.time <= Time.time) { destroys.Remove(d); Kill(d.obj); }
         }
@@ -195,7 +199,7 @@ namespace UnityEngine {
                 var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= 1);
                 if (m == null) continue;
-                try { m.Invoke(c, m.GetParameters().Length == 1 ? new[] { value } : null); }
+                try { if (m.Invoke(c, m.GetParameters().Length == 1 ? new[] { value } : null) is IEnumerator routine) ((MonoBehaviour)c).StartCoroutine(routine); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
                 return;
             }

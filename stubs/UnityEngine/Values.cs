@@ -117,8 +117,8 @@ namespace UnityEngine {
                 return lang.StartsWith("ru") ? SystemLanguage.Russian : SystemLanguage.English;
             }
         }
-        public static void RequestUserAuthorization(UserAuthorization mode) { }
-        public static bool HasUserAuthorization(UserAuthorization mode) => Host.cameraPermission;
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { Host.cameraAsked = Math.Min(Host.cameraAsked, Host.frame); return new AsyncOperation(); }
+        public static bool HasUserAuthorization(UserAuthorization mode) => Host.CameraGranted;
     }
 
     public static class Screen {
