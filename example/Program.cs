@@ -369,14 +369,13 @@ public static class Jobs {
             var handler = Scenes.Webcam();
             var texture = handler.GetComponent<UITexture>();
             Host.cameraPermission = permission;
-            Host.firstLaunch = true;
             Scene.Load();
             Host.Frame();
             Action<string> show = what => {
                 var cam = texture.mainTexture as WebCamTexture;
                 Say($"{what}: camera {cam?.deviceName ?? "none"}, playing {cam?.isPlaying ?? false}, on the material {texture.material.mainTexture == cam && cam != null}, flip {texture.flip}");
             };
-            show(permission ? "first launch, allowed when asked" : "first launch, denied when asked");
+            show(permission ? "allowed when asked" : "denied when asked");
             if (!permission) break;
             handler.SwitchModeCamera();
             show("SwitchModeCamera");

@@ -172,11 +172,11 @@ public class JobTests {
     [Fact]
     public void WebcamPlaysSwitchesAndStops() {
         var o = Run(Jobs.Webcam);
-        Assert.Contains("first launch, allowed when asked: camera Back Camera, playing True, on the material True, flip Nothing", o);
+        Assert.Contains("allowed when asked: camera Back Camera, playing True, on the material True, flip Nothing", o);
         Assert.Contains("SwitchModeCamera: camera Front Camera, playing True, on the material True, flip Horizontally", o);
         Assert.Contains("disabled: camera Back Camera, playing False", o);
         Assert.Contains("enabled: camera Back Camera, playing True", o);
-        Assert.Contains("first launch, denied when asked: camera none, playing False", o);
+        Assert.Contains("denied when asked: camera none, playing False", o);
     }
 
     [Fact]

@@ -126,9 +126,8 @@ namespace UnityEngine {
         internal static int frame, cameraAsked;
         /// <summary>Run after the bodies moved in each frame's physics step: the host sends the collisions there.</summary>
         public static Action physics;
-        /// <summary>The user's answer for the camera; on a first launch it counts from the frame after the user is asked.</summary>
-        public static bool cameraPermission = true, firstLaunch;
-        internal static bool CameraGranted => cameraPermission && (!firstLaunch || cameraAsked < frame);
+        /// <summary>The user's answer when asked for the camera: it counts from the frame after the asking.</summary>
+        public static bool cameraPermission = true;
         public static WebCamDevice[] cameras;
         public static Dictionary<string, Object> assets = new Dictionary<string, Object>();
         static Host() => Reset();
@@ -138,7 +137,7 @@ namespace UnityEngine {
             foreach (var g in objects.ToArray()) if (g.transform.parent == null && g.activeInHierarchy) Activate(g, false);
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); destroys.Clear(); routines.Clear(); assets.Clear();
-            physics = null; cameraPermission = true; firstLaunch = false; cameraAsked = int.MaxValue;
+            physics = null; cameraPermission = true; cameraAsked = int.MaxValue;
             cameras = new[] { new WebCamDevice { name = "Back Camera" }, new WebCamDevice { name = "Front Camera" } };
             Time.time = Time.deltaTime = 0; frame = 0;
             if (!keepPlayerPrefs) PlayerPrefs.DeleteAll();

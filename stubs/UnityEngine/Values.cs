@@ -117,8 +117,8 @@ namespace UnityEngine {
                 return lang.StartsWith("ru") ? SystemLanguage.Russian : SystemLanguage.English;
             }
         }
-        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { Host.cameraAsked = Math.Min(Host.cameraAsked, Host.frame); return new AsyncOperation(); }
-        public static bool HasUserAuthorization(UserAuthorization mode) => Host.CameraGranted;
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { Host.cameraAsked = Host.frame; return new AsyncOperation(); }
+        public static bool HasUserAuthorization(UserAuthorization mode) => Host.cameraPermission && Host.cameraAsked < Host.frame;
     }
 
     public static class Screen {
