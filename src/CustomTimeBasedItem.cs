@@ -22,12 +22,12 @@ public class CustomTimeBasedItem : TimeBasedItem
     }
     private void OnEnable()
     {
-        Roulette.OnRouletteStopped += new Roulette.RouletteStoppedEvent(UpdateEffect);
+        Roulette.OnRouletteStopped += UpdateEffect;
     }
 
     private void OnDisable()
     {
-        Roulette.OnRouletteStopped -= new Roulette.RouletteStoppedEvent(UpdateEffect);
+        Roulette.OnRouletteStopped -= UpdateEffect;
     }
 
     void Awake()
@@ -57,7 +57,7 @@ public class CustomTimeBasedItem : TimeBasedItem
             UpdateLastTime();
         }
         // Unsubscribes so one video reward applies only once.
-        AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(OnVideoShown);
+        AdMob.OnRewardedVideoShown -= OnVideoShown;
     }
 
     public override void UpdateEffect()

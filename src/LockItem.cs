@@ -39,7 +39,7 @@ public class LockItem : MonoBehaviour
         if (useGlobalLock)
         {
             // With the global lock, every rewarded video refreshes the lock state.
-            AdMob.OnRewardedVideoShown += new AdMob.RewardedVideoShownEvent(InitLockItem);
+            AdMob.OnRewardedVideoShown += InitLockItem;
         }
     }
 
@@ -49,7 +49,7 @@ public class LockItem : MonoBehaviour
         RVC.ClearLockItem();
         if (useGlobalLock)
         {
-            AdMob.OnRewardedVideoShown -= new AdMob.RewardedVideoShownEvent(InitLockItem);
+            AdMob.OnRewardedVideoShown -= InitLockItem;
         }
     }
 
