@@ -113,7 +113,7 @@ public class HelixGame : MonoBehaviour {
     public bool isWasSecondChanceShowAtThisRound = false;
 
     public float[] chance;
-    float tempFloat;
+    float deltaAngle;
     PositionInfo posInfo;
 
     [Header("Blocks")]
@@ -401,11 +401,11 @@ public class HelixGame : MonoBehaviour {
         mousePosX = Input.mousePosition.x / Screen.width;  
 
         if (oldPosX != 0) {
-            tempFloat = (mousePosX - oldPosX) * rotateSpeed * Time.deltaTime;
+            deltaAngle = (mousePosX - oldPosX) * rotateSpeed * Time.deltaTime;
             // The angle change per frame is clamped to plus or minus maxRotateSpeed times
             // deltaTime.
-            tempFloat = Mathf.Clamp(tempFloat, -maxRotateSpeed * Time.deltaTime, maxRotateSpeed * Time.deltaTime);            
-            rotateObject.Rotate(Vector3.up, tempFloat);            
+            deltaAngle = Mathf.Clamp(deltaAngle, -maxRotateSpeed * Time.deltaTime, maxRotateSpeed * Time.deltaTime);            
+            rotateObject.Rotate(Vector3.up, deltaAngle);            
         }
         oldPosX = mousePosX;
     }

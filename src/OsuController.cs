@@ -132,9 +132,7 @@ public class OsuController : MonoBehaviour
     [Header("Tutorial")]
     public GameObject tutorialObject;
     bool isTutorial = false;
-    int tempInt;
-    float tempFloat;
-    bool tempBool;
+    bool wasIncomplete;
 
     [Header("Size")]
     public int SizeX = 512;
@@ -378,16 +376,16 @@ public class OsuController : MonoBehaviour
         {
             // This stays true when no point of the element is near the finger, which counts as a
             // miss.
-            bool flag = true;
+            bool isMiss = true;
             for (int j = 0; j < elements[i].points.Length; j++)
             {
                 // Records whether the element was still incomplete before this point was checked,
                 // so success fires only on the transition to fully passed.
-                tempBool = elements[i].CheckIsAllPointsPassed() == false;
+                wasIncomplete = elements[i].CheckIsAllPointsPassed() == false;
 
                 if ((elements[i].points[j] - mousePos3).sqrMagnitude <= maxSqrDistanceSuccess)
                 {
-                    flag = false;
+                    isMiss = false;
 
                     if (elements[i].pointsIsPassed[j] == false)
                     {
@@ -395,7 +393,7 @@ public class OsuController : MonoBehaviour
                     }
                 }
 
-                if (tempBool)
+                if (wasIncomplete)
                 {
                     if (elements[i].CheckIsAllPointsPassed())
                     {
@@ -405,7 +403,7 @@ public class OsuController : MonoBehaviour
                 }
             }
 
-            if (flag)
+            if (isMiss)
             {
                 // failTimer limits misses to one LevelDown per failTime seconds.
                 if (failTimer <= 0f)
@@ -486,8 +484,7 @@ public class OsuController : MonoBehaviour
                 case OsuElementState.S1_Formation:
                     elements[i].curFormationTimer -= Time.deltaTime;
 
-                    tempFloat = 1f - (elements[i].curFormationTimer / formationTime);
-                    ChangeMaterialAlpha(tempFloat);
+                    ChangeMaterialAlpha(1f - (elements[i].curFormationTimer / formationTime));
 
                     if (elements[i].curFormationTimer <= 0f)
                     {
@@ -504,9 +501,7 @@ public class OsuController : MonoBehaviour
                 case OsuElementState.S3_Destroy:
                     elements[i].curDestroyTimer -= Time.deltaTime;
 
-                    tempFloat = elements[i].curDestroyTimer / destroyTime;
-
-                    ChangeMaterialAlpha(tempFloat);
+                    ChangeMaterialAlpha(elements[i].curDestroyTimer / destroyTime);
 
                     if (elements[i].curDestroyTimer <= 0f)
                     {
