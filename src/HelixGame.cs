@@ -49,7 +49,7 @@ public class HelixGame : MonoBehaviour {
         set {
             __blocksWasPassed = value;
             // This divides by zero if maxBlockInTower is 1.
-            progressBar.fillAmount = (float) __blocksWasPassed / (float) (maxBlockInTower - 1);
+            progressBar.fillAmount = (float) __blocksWasPassed / (maxBlockInTower - 1);
         }
     }
 
@@ -498,7 +498,7 @@ public class HelixGame : MonoBehaviour {
             gameOverWindowLose.SetActive(true);
             // Uses the same divisor as the progress bar. With 10 blocks passed of 21, this shows
             // 50%.
-            percentLabel.text = (int)((float)blocksWasPassed / (float)(maxBlockInTower - 1) * 100) + "% " + LanguageTexts.Instance.GetText("Completed");
+            percentLabel.text = (int)((float)blocksWasPassed / (maxBlockInTower - 1) * 100) + "% " + LanguageTexts.Instance.GetText("Completed");
 
             if (IsNeedShowSecondChanceWindow()) {                
                 OpenSecondChanceWindow();
@@ -649,7 +649,7 @@ public class HelixGame : MonoBehaviour {
         } else {
             ball.mr.material.mainTexture = SlimeMaker.Instance.GetS2Gradient(_color - SlimeMaker.Instance.S2_colors.Length).texture;
             ball.mr.material.color = Color.white;
-            ball.SetBasicColor(new Color(1f, 1f, 1f, 1f));
+            ball.SetBasicColor(Color.white);
         }
 
         if (_items == -1) {

@@ -57,7 +57,7 @@ public class LockItem : MonoBehaviour
     {
         RVC = RewardedVideoController.Instance;
         // Any stored value other than 1 counts as locked.
-        available = PlayerPrefs.GetInt("lockitem_" + itemIndex, 0) == 1 ? true : false;
+        available = PlayerPrefs.GetInt("lockitem_" + itemIndex, 0) == 1;
         CreateAnalitycsEvent();
         if (isInitialized)
         {
@@ -95,22 +95,16 @@ public class LockItem : MonoBehaviour
     {
         string type = Pet.AnalitycsEventType.SlimeBuy.ToString();
 
-        var param1 = new Firebase.Analytics.Parameter("SlimeShopType", typeLock.ToString());
-        Firebase.Analytics.Parameter param2;
-        var param3 = new Firebase.Analytics.Parameter("SlimeIndex", itemIndex);
-        var param4 = new Firebase.Analytics.Parameter("SlimePrice", price);
-
         analitycsEvent = new Pet.AnalitycsEvent(type);
-        analitycsEvent.AddParameter(param1);
+        analitycsEvent.AddParameter(new Firebase.Analytics.Parameter("SlimeShopType", typeLock.ToString()));
         // The category parameter is added only when RVC is set. On the first call RVC is assigned
         // just before this, so it is usually present.
         if (RVC != null)
         {
-            param2 = new Firebase.Analytics.Parameter("SlimeCategory", categoryName);
-            analitycsEvent.AddParameter(param2);
+            analitycsEvent.AddParameter(new Firebase.Analytics.Parameter("SlimeCategory", categoryName));
         }
-        analitycsEvent.AddParameter(param3);
-        analitycsEvent.AddParameter(param4);
+        analitycsEvent.AddParameter(new Firebase.Analytics.Parameter("SlimeIndex", itemIndex));
+        analitycsEvent.AddParameter(new Firebase.Analytics.Parameter("SlimePrice", price));
     }
 
     private void UpdateLockUI(bool flag)

@@ -86,7 +86,7 @@ public class OsuController : MonoBehaviour
             __currentElements = value;
             // The integer part counts completed levels; Update shows only the fractional part on
             // the bar.
-            fillAmountCountElementsBar = (currentLevel - 1) + (float)__currentElements / (float)countElementsForNextLevel[currentLevel];
+            fillAmountCountElementsBar = (currentLevel - 1) + (float)__currentElements / countElementsForNextLevel[currentLevel];
             // Uses an equality test, so increments must be one at a time or the level-up threshold
             // is skipped.
             if (__currentElements == countElementsForNextLevel[currentLevel])
@@ -162,9 +162,8 @@ public class OsuController : MonoBehaviour
 
     void ClearOsuTex()
     {
-        Color color = new Color(0f, 0f, 0f, 0f);
         // A transparent fill leaves only the stamped shapes visible through the overlay material.
-        osuTex.DrawFilledRectangle(new Rect(0f, 0f, osuTex.width, osuTex.height), color);
+        osuTex.DrawFilledRectangle(new Rect(0f, 0f, osuTex.width, osuTex.height), Color.clear);
         osuTex.Apply();
     }
 
