@@ -107,13 +107,13 @@ public class LockItem : MonoBehaviour
         analitycsEvent.AddParameter(new Firebase.Analytics.Parameter("SlimePrice", price));
     }
 
-    private void UpdateLockUI(bool flag)
+    private void UpdateLockUI(bool isAvailable)
     {
         if (useGlobalLock)
         {
             if (RVC != null)
             {
-                RVC.UpdateLockUI(typeLock, flag);
+                RVC.UpdateLockUI(typeLock, isAvailable);
             }
         }
         else
@@ -121,7 +121,7 @@ public class LockItem : MonoBehaviour
             if (localLockUI != null)
             {
                 // The local lock UI is shown while the item is unavailable.
-                localLockUI.SetActive(!flag);
+                localLockUI.SetActive(!isAvailable);
             }
             else
             {

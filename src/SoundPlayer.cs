@@ -205,11 +205,11 @@ public class SoundPlayer : MonoBehaviour
     /// <summary>
     /// Only the sources array is muted; runtime one-shot and keyed loop objects keep playing.
     /// </summary>
-    public void MuteSounds(bool flag)
+    public void MuteSounds(bool isMuted)
     {
         foreach (AudioSource item in sources)
         {
-            item.mute = flag;
+            item.mute = isMuted;
         }
     }
 
